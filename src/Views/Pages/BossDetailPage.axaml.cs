@@ -5,6 +5,7 @@ using Avalonia.Controls.Documents;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Templates;
 using Avalonia.Data;
+using Avalonia.Input;
 using Avalonia.Layout;
 using Avalonia.Media;
 
@@ -23,6 +24,11 @@ public partial class BossDetailPage : UserControl
         // Must run after InitializeComponent, because BuildLayout assigns Content and replaces
         // whatever the markup put there.
         BuildLayout();
+    }
+
+    public BossDetailPage(string bossName) : this()
+    {
+        DataContext = new BossDetailViewModel(bossName);
     }
 
     /// <summary>
@@ -188,7 +194,7 @@ public partial class BossDetailPage : UserControl
         spriteBorder.Classes.Add("huntingSprite");
         Grid.SetColumn(spriteBorder, 0);
         var sprite = new Image { Width = 80, Height = 80, Stretch = Stretch.Uniform };
-        sprite.Bind(Image.SourceProperty, BindTo("SpriteImage"));
+        sprite.Bind(Image.SourceProperty, BindTo("Sprite"));
         spriteBorder.Child = sprite;
         grid.Children.Add(spriteBorder);
 
@@ -420,4 +426,20 @@ public partial class BossDetailPage : UserControl
     {
         control.Bind(property, control.GetResourceObservable(key));
     }
+
+    // The panels and item templates that the layout asks for stand in the other pieces of this class.
+    private static Panel CreateNpcPortraitsPanel() => SectionItemsPanel.Build()!;
+    private static Control CreateNpcPortraitView() => (Control)XamlClosure_2.Build_10(null!);
+    private static Panel CreateTeamPanel() => TeamItemsPanel.Build()!;
+    private static Control CreateTeamMemberView() => TeamMemberTemplate.Build(null)!;
+    private static Panel CreateTypesPanel() => TypeItemsPanel.Build()!;
+    private static Control CreateTypeView() => TypeIconTemplate.Build(null)!;
+    private static Panel CreateRewardItemsPanel() => (Panel)XamlClosure_2.Build_11(null!);
+    private static Control CreateRewardItemView() => (Control)XamlClosure_2.Build_12(null!);
+    private static Panel CreateMovesPanelLayout() => WrapItemsPanel.Build()!;
+    private static Control CreateMoveView() => IconLabelTemplate.Build(null)!;
+    private static Panel CreatePokemonRewardsPanel() => (Panel)XamlClosure_2.Build_13(null!);
+    private static Control CreatePokemonRewardView() => (Control)XamlClosure_2.Build_14(null!);
+    private static Panel CreateThreeTimeRewardsPanel() => SpriteItemsPanel.Build()!;
+    private static Control CreateThreeTimeRewardView() => SpriteTemplate.Build(null)!;
 }
