@@ -3,11 +3,8 @@ using Avalonia.Controls;
 using Avalonia.Controls.Templates;
 using Avalonia.Data;
 using Avalonia.Layout;
-using Avalonia.LogicalTree;
 using Avalonia.Media;
-using CommunityToolkit.Mvvm.ComponentModel;
 using Foot_Tracker.Converters;
-using ProTracker.Companion.Models;
 
 namespace ProTracker.Companion.Views.Pages;
 

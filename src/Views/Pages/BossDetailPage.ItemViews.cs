@@ -1,22 +1,22 @@
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Data;
-using Avalonia.Data.Converters;
 using Avalonia.Layout;
 using Avalonia.Media;
+using Foot_Tracker.Converters;
 
 namespace ProTracker.Companion.Views.Pages
 {
-    public partial class BossDetailPage : Avalonia.Controls.UserControl
+    public partial class BossDetailPage : UserControl
     {
-        private partial class XamlClosure_2
+        private static class ItemViews
         {
             /// <summary>
-            /// Builds the header row for a boss: a fixed icon column beside a column of text. The
+            /// Builds an NPC's portrait: a fixed icon column beside a column of text. The
             /// returned root is a new control tree on every call, so no control is shared between
             /// templates.
             /// </summary>
-            public static object Build_10(global::System.IServiceProvider param)
+            public static Control BuildNpcPortrait()
             {
                 // Column 0 is 44 px so the 36 px icon keeps an 8 px gap before the text; column 1
                 // takes all remaining width.
@@ -42,7 +42,7 @@ namespace ProTracker.Companion.Views.Pages
                 // text never shifts left.
                 icon.Bind(Image.SourceProperty, new Binding("ActiveSprite")
                 {
-                    Converter = (IValueConverter)global::Foot_Tracker.Converters.TypeIconConverter.Instance
+                    Converter = TypeIconConverter.Instance
                 });
                 icon.Bind(Visual.IsVisibleProperty, new Binding("HasSprite"));
                 root.Children.Add(icon);
@@ -80,7 +80,7 @@ namespace ProTracker.Companion.Views.Pages
             /// Items panel for a grid of tiles; a WrapPanel flows tiles left to right and starts a
             /// new row when the width runs out.
             /// </summary>
-            public static object Build_11(global::System.IServiceProvider param)
+            public static Panel BuildRewardItemsPanel()
             {
                 return new WrapPanel();
             }
@@ -90,12 +90,12 @@ namespace ProTracker.Companion.Views.Pages
             /// sprite leaves 8 px on each side inside the tile, and the caption wraps within the 64
             /// px.
             /// </summary>
-            public static object Build_12(global::System.IServiceProvider param)
+            public static Control BuildRewardItem()
             {
                 var root = new StackPanel
                 {
-                    Margin = new Thickness(3, 3, 3, 3),
-                    Width = 64.0
+                    Margin = new Thickness(3),
+                    Width = 64
                 };
 
                 var sprite = new Image
@@ -120,21 +120,21 @@ namespace ProTracker.Companion.Views.Pages
                 return root;
             }
 
-            public static object Build_13(global::System.IServiceProvider param)
+            public static Panel BuildPokemonRewardsPanel()
             {
                 return new WrapPanel();
             }
 
             /// <summary>
-            /// Same tile layout as Build_12, used for the second grid, so both grids line up the
+            /// Same tile layout as BuildRewardItem, used for the second grid, so both grids line up the
             /// same way.
             /// </summary>
-            public static object Build_14(global::System.IServiceProvider param)
+            public static Control BuildPokemonReward()
             {
                 var root = new StackPanel
                 {
-                    Margin = new Thickness(3, 3, 3, 3),
-                    Width = 64.0
+                    Margin = new Thickness(3),
+                    Width = 64
                 };
 
                 var sprite = new Image

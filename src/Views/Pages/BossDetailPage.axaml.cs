@@ -429,17 +429,17 @@ public partial class BossDetailPage : UserControl
 
     // The panels and item templates that the layout asks for stand in the other pieces of this class.
     private static Panel CreateNpcPortraitsPanel() => SectionItemsPanel.Build()!;
-    private static Control CreateNpcPortraitView() => (Control)XamlClosure_2.Build_10(null!);
+    private static Control CreateNpcPortraitView() => ItemViews.BuildNpcPortrait();
     private static Panel CreateTeamPanel() => TeamItemsPanel.Build()!;
     private static Control CreateTeamMemberView() => TeamMemberTemplate.Build(null)!;
     private static Panel CreateTypesPanel() => TypeItemsPanel.Build()!;
     private static Control CreateTypeView() => TypeIconTemplate.Build(null)!;
-    private static Panel CreateRewardItemsPanel() => (Panel)XamlClosure_2.Build_11(null!);
-    private static Control CreateRewardItemView() => (Control)XamlClosure_2.Build_12(null!);
+    private static Panel CreateRewardItemsPanel() => ItemViews.BuildRewardItemsPanel();
+    private static Control CreateRewardItemView() => ItemViews.BuildRewardItem();
     private static Panel CreateMovesPanelLayout() => WrapItemsPanel.Build()!;
     private static Control CreateMoveView() => IconLabelTemplate.Build(null)!;
-    private static Panel CreatePokemonRewardsPanel() => (Panel)XamlClosure_2.Build_13(null!);
-    private static Control CreatePokemonRewardView() => (Control)XamlClosure_2.Build_14(null!);
+    private static Panel CreatePokemonRewardsPanel() => ItemViews.BuildPokemonRewardsPanel();
+    private static Control CreatePokemonRewardView() => ItemViews.BuildPokemonReward();
     private static Panel CreateThreeTimeRewardsPanel() => SpriteItemsPanel.Build()!;
     private static Control CreateThreeTimeRewardView() => SpriteTemplate.Build(null)!;
 }
